@@ -282,9 +282,9 @@ namespace Assets.Source.Modules.Car {
     }
 
     IEnumerator setIgnoreCollision(float time) {
-      Core.RaceManager.instance.ChangeLayer(transform, "IgnoreCollision");
+      Core.RacingManager.instance.ChangeLayer(transform, "IgnoreCollision");
       yield return new WaitForSeconds(time);
-      Core.RaceManager.instance.ChangeLayer(transform, "Default");
+      Core.RacingManager.instance.ChangeLayer(transform, "Default");
     }
 
     public float getCurrentSpeed() {

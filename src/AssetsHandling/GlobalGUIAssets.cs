@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace Assets.Source.Modules.AssetsHandling {
+  public class GlobalGUIAssets : ScriptableObject {
+  }
+}

@@ -1,0 +1,4 @@
+namespace Assets.Source.Modules.Car {
+  public interface IControlable {
+  }
+}

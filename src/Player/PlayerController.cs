@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Assets.Source.Modules.Player {
+  public class PlayerController : MonoBehaviour {
+    public PlayerModel model = new PlayerModel();
+  }
+}
