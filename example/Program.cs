@@ -17,6 +17,7 @@ Time.deltaTime = 0.1f;
 float _speed = 0;
 var _front = _car.carAxiles[0].leftWheel;
 var _rear = _car.carAxiles[1].leftWheel;
+var _pointer = GameObject.Find("Player mapPointer").transform;
 for (int _frame = 0; _frame < 70; _frame++) {
   Input.axes["Vertical"] = _frame < 40 ? 1 : -1;
   Input.axes["Horizontal"] = _frame >= 28 && _frame < 36 ? 0.5f : 0;
@@ -30,8 +31,7 @@ for (int _frame = 0; _frame < 70; _frame++) {
 
   _scene.frame();
   Console.WriteLine("frame {0,2}: speed {1,5:F1} km/h, steer {2,5:F1}, motor {3,6:F1}, brake {4,5:F1}, waypoint {5}, reversing {6}, pointer {7}",
-    _frame, _car.getCurrentSpeed(), _front.steerAngle, _rear.motorTorque, _rear.brakeTorque, _car.getCurrentWaypoint(), _car.isReversing(),
-    GameObject.Find("Player mapPointer").transform.position);
+    _frame, _car.getCurrentSpeed(), _front.steerAngle, _rear.motorTorque, _rear.brakeTorque, _car.getCurrentWaypoint(), _car.isReversing(), _pointer.position);
 }
 
 _car.OnDrawGizmos();
