@@ -225,7 +225,7 @@ public class CarControllerTests {
     scene.car.setControl(true);
     scene.car.disableCar();
     Assert.False(scene.car.isControlable);
-    Assert.All(scene.car.carAxiles, _axile => Assert.Equal((100f, 100f), (_axile.leftWheel.brakeTorque, _axile.rightWheel.brakeTorque)));
+    Assert.All(scene.car.carAxiles, _axile => Assert.Equal((100f, 100f, 0f, 0f), (_axile.leftWheel.brakeTorque, _axile.rightWheel.brakeTorque, _axile.leftWheel.motorTorque, _axile.rightWheel.motorTorque)));
     Assert.False(scene.weapons.activeSelf);
   }
 

@@ -174,12 +174,12 @@ namespace Assets.Source.Modules.Car {
         }
 
         carData.drivingSpeed = getRealisticSpeed(this.rb);
-        setDownForce(this.rb);
         setDragForce(this.rb);
         checkIsReversing(_vertical);
         updateWheelObject(_item.leftWheel);
         updateWheelObject(_item.rightWheel);
       }
+      setDownForce(this.rb);
     }
 
     void setDownForce(Rigidbody _rBody) {
@@ -356,6 +356,8 @@ namespace Assets.Source.Modules.Car {
       foreach (CarAxile _item in carAxiles) {
         _item.leftWheel.brakeTorque = 100f;
         _item.rightWheel.brakeTorque = 100f;
+        _item.leftWheel.motorTorque = 0;
+        _item.rightWheel.motorTorque = 0;
       }
       disableWeapons();
     }

@@ -27,13 +27,15 @@ namespace Assets.Source.Modules.Car {
     }
 
     void createPointer() {
+      if (pointerObject == null) return;
       this.pointerObjInstance = Instantiate(pointerObject, this.transform.position, this.transform.rotation);
-      this.pointerObjInstance.transform.rotation = Quaternion.Euler(new Vector3(-90, this.transform.rotation.y, 0));
+      this.pointerObjInstance.transform.rotation = Quaternion.Euler(new Vector3(-90, this.transform.rotation.eulerAngles.y, 0));
       this.pointerObjInstance.transform.localScale = new Vector3(5, 5, 5);
       this.pointerObjInstance.name = string.Format("{0} mapPointer", gameObject.name);
     }
 
     void followCar() {
+      if (pointerObjInstance == null) return;
       var _posVector = new Vector3(this.transform.position.x, this.transform.position.y + pointerHeight, this.transform.position.z);
       var _rotVector = Quaternion.LookRotation(this.transform.forward, Vector3.up);
 
