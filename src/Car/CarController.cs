@@ -39,7 +39,7 @@ namespace Assets.Source.Modules.Car {
 
     public void Update() {
       if ( carData.isHuman == true ) {
-        carData.mappedSpeedValue = getSpeedTimeFactor(0f, 1f, carData.drivingSpeed, 0f, carData.drivingSpeedMax);
+        carData.mappedSpeedValue = getSpeedTimeFactor(CarData.CURVE_TIME_MIN, CarData.CURVE_TIME_MAX, carData.drivingSpeed, CarData.DRIVING_SPEED_MIN, carData.drivingSpeedMax);
         debugStuff();
         trackPosition();
         getWrongDirection();
@@ -184,7 +184,7 @@ namespace Assets.Source.Modules.Car {
 
     void setDownForce(Rigidbody _rBody) {
       _rBody.AddForce(-transform.up * carData.downForce *
-                (_rBody.velocity.magnitude / 2));
+                (_rBody.velocity.magnitude / CarData.DOWNFORCE_DENOMINATOR));
     }
 
     void antiRoll (
