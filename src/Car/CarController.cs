@@ -224,28 +224,23 @@ namespace Assets.Source.Modules.Car {
     }
 
     void setDragForce(Rigidbody _rBody) {
-      var _drag = Utility.HelperMethods.getCurveValue(
+      _rBody.drag = Utility.HelperMethods.getCurveValue(
         carData.dragForceCurve,
         carData.mappedSpeedValue) * carData.dragForce;
-      _rBody.drag = _drag;
     }
 
     float getAcceleration() {
-      float _accel =  Utility.HelperMethods.getCurveValue(
+      return Utility.HelperMethods.getCurveValue(
         carData.accelerationCurve,
         carData.mappedSpeedValue) * carData.acceleration;
-      return _accel;
     }
 
     float getTorque() {
-      float _torque = Utility.HelperMethods.getCurveValue(carData.torqueCurve, carData.mappedSpeedValue);
-      return _torque;
+      return Utility.HelperMethods.getCurveValue(carData.torqueCurve, carData.mappedSpeedValue);
     }
 
     float getRealisticSpeed(Rigidbody _rbody) {
-      float _val = _rbody.velocity.magnitude;
-      float _speed = 3.6f * _val;
-      return _speed;
+      return 3.6f * _rbody.velocity.magnitude;
     }
 
     public void respawn() {
@@ -292,8 +287,7 @@ namespace Assets.Source.Modules.Car {
     }
 
     float getAdaptedSteeringAngle() {
-      float _angle = ((1 - Utility.HelperMethods.getCurveValue(carData.steerAngleStiffnessCurve, carData.mappedSpeedValue)) * carData.steeringAngle) * carData.handling;
-      return _angle;
+      return ((1 - Utility.HelperMethods.getCurveValue(carData.steerAngleStiffnessCurve, carData.mappedSpeedValue)) * carData.steeringAngle) * carData.handling;
     }
 
     float getSpeedTimeFactor(

@@ -171,10 +171,8 @@ namespace Assets.Source.Modules.Car {
     }
 
     public void syncProgressUpgradesFromAsset() {
-      var _car = this.car;
-
       for (int i = 0; i < carsDataAsset.carDataUpgrades.Count; i++ ) {
-        if ( carsDataAsset.carDataUpgrades[i].car == _car ) {
+        if ( carsDataAsset.carDataUpgrades[i].car == this.car ) {
           var _armorUpgradeVal = carsDataAsset.carDataUpgrades[i].getCarArmorUpgrade();
           var _topSpeedUpgradeVal = carsDataAsset.carDataUpgrades[i].getCarTopSpeedUpgrade();
           var _accelUpgradeVal = carsDataAsset.carDataUpgrades[i].getCarAccelUpgrade();
@@ -219,8 +217,7 @@ namespace Assets.Source.Modules.Car {
     public int getCurrentArmorUpgrade() {
       var currentArmorVal = playerController.model.getMaxArmor();
       var balance = currentArmorVal - MIN_ARMOR;
-      var currentUpgrade = balance / defaultSpecifications.paru_step;
-      return currentUpgrade;
+      return balance / defaultSpecifications.paru_step;
     }
 
     public int getCurrentArmorUpgradeVal() {
@@ -228,18 +225,14 @@ namespace Assets.Source.Modules.Car {
     }
 
     public void setCurrentArmorUpgrade(int _val) {
-      var minArmor = MIN_ARMOR;
       var armorUpgrade = _val * defaultSpecifications.paru_step;
-      var result = minArmor + armorUpgrade;
 
-      playerController.model.setMaxArmor(result);
+      playerController.model.setMaxArmor(MIN_ARMOR + armorUpgrade);
     }
 
     public int getCurrentTopSpeedUpgrade() {
-      var currentTopSpeedVal = drivingSpeedMax;
-      var balance = currentTopSpeedVal - MIN_TOP_SPEED;
-      var currentUpgrade = balance / defaultSpecifications.ptsu_step;
-      return currentUpgrade;
+      var balance = drivingSpeedMax - MIN_TOP_SPEED;
+      return balance / defaultSpecifications.ptsu_step;
     }
 
     public int getCurrentTopSpeedUpgradeVal() {
@@ -247,18 +240,14 @@ namespace Assets.Source.Modules.Car {
     }
 
     public void setCurrentTopSpeedUpgrade(int _val) {
-      var minSpeed = MIN_TOP_SPEED;
       var speedUpgrade = _val * defaultSpecifications.ptsu_step;
-      var result = minSpeed + speedUpgrade;
 
-      drivingSpeedMax = result;
+      drivingSpeedMax = MIN_TOP_SPEED + speedUpgrade;
     }
 
     public int getCurrentAccelUpgrade() {
-      var currentAccelVal = acceleration;
-      var balance = currentAccelVal - MIN_ACCEL;
-      var currentUpgrade = Mathf.RoundToInt(balance / defaultSpecifications.pau_step);
-      return currentUpgrade;
+      var balance = acceleration - MIN_ACCEL;
+      return Mathf.RoundToInt(balance / defaultSpecifications.pau_step);
     }
 
     public float getCurrentAccelUpgradeVal() {
@@ -266,18 +255,14 @@ namespace Assets.Source.Modules.Car {
     }
 
     public void setCurrentAccelUpgrade(float _val) {
-      var minAccel = MIN_ACCEL;
       var accelUpgrade = _val * defaultSpecifications.pau_step;
-      var result = minAccel + accelUpgrade;
 
-      acceleration = result;
+      acceleration = MIN_ACCEL + accelUpgrade;
     }
 
     public int getCurrentBrakingUpgrade() {
-      var currentBrakingSpeedVal = braking;
-      var balance = currentBrakingSpeedVal - MIN_BRAKING;
-      var currentUpgrade = Mathf.RoundToInt(balance / defaultSpecifications.pbu_step);
-      return currentUpgrade;
+      var balance = braking - MIN_BRAKING;
+      return Mathf.RoundToInt(balance / defaultSpecifications.pbu_step);
     }
 
     public float getCurrentBrakingUpgradeVal() {
@@ -285,11 +270,9 @@ namespace Assets.Source.Modules.Car {
     }
 
     public void setCurrentBreakinUpgrade(float _val) {
-      var minBreaking = MIN_BRAKING;
       var brakingUpgrade = _val * defaultSpecifications.pbu_step;
-      var result = minBreaking + brakingUpgrade;
 
-      braking = result;
+      braking = MIN_BRAKING + brakingUpgrade;
     }
 
     public int getDefaultArmorUpgrade() {
