@@ -16,7 +16,7 @@ public class PartsTests {
     _data.setCurrentArmorUpgrade(3);
     _data.setCurrentTopSpeedUpgrade(2);
     _data.setCurrentAccelUpgrade(3);
-    _data.setCurrentBreakinUpgrade(3);
+    _data.setCurrentBrakingUpgrade(3);
     Assert.Equal((250, 29, 0.65f, 1.15f), (_data.getCurrentArmorUpgradeVal(), _data.getCurrentTopSpeedUpgradeVal(), _data.getCurrentAccelUpgradeVal(), _data.getCurrentBrakingUpgradeVal()));
     Assert.Equal((3, 2, 3, 3), (_data.getCurrentArmorUpgrade(), _data.getCurrentTopSpeedUpgrade(), _data.getCurrentAccelUpgrade(), _data.getCurrentBrakingUpgrade()));
 

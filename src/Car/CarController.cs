@@ -27,7 +27,7 @@ namespace Assets.Source.Modules.Car {
         if ( input == null ) {
           this.input = Core.InputManager.inputInstance;
         }
-        // set up RaceManager and persistentDataAsset related values
+        // set up RacingManager and persistentDataAsset related values
         carData.initRaceElements();
         carData.setDefaultUpgrades();
         carData.syncInitialCarDataWithAsset();
@@ -42,7 +42,7 @@ namespace Assets.Source.Modules.Car {
         carData.mappedSpeedValue = getSpeedTimeFactor(CarData.CURVE_TIME_MIN, CarData.CURVE_TIME_MAX, carData.drivingSpeed, CarData.DRIVING_SPEED_MIN, carData.drivingSpeedMax);
         debugStuff();
         trackPosition();
-        getWrongDirection();
+        checkWrongDirection();
       }
     }
 
@@ -255,7 +255,7 @@ namespace Assets.Source.Modules.Car {
       this.rb.angularVelocity = Vector3.zero;
     }
 
-    void getWrongDirection() {
+    void checkWrongDirection() {
       if (carData.isDebug)
         return;
       Vector3 nextWaypointPos = carData.path[carData.currentWaypoint].position;
@@ -300,10 +300,10 @@ namespace Assets.Source.Modules.Car {
       return carData.reversing;
     }
 
-    void checkIsReversing(float _breakInput) {
+    void checkIsReversing(float _brakeInput) {
       Vector3 _localVelocity = transform.InverseTransformDirection(rb.velocity);
-      _breakInput = Mathf.Clamp01(-_breakInput);
-      if (_breakInput > 0 && _localVelocity.z <= 0.01f) {
+      _brakeInput = Mathf.Clamp01(-_brakeInput);
+      if (_brakeInput > 0 && _localVelocity.z <= 0.01f) {
         carData.reversing = true;
       } else {
         carData.reversing = false;

@@ -182,7 +182,7 @@ namespace Assets.Source.Modules.Car {
           setCurrentArmorUpgrade(_armorUpgradeVal);
           setCurrentTopSpeedUpgrade(_topSpeedUpgradeVal);
           setCurrentAccelUpgrade(_accelUpgradeVal);
-          setCurrentBreakinUpgrade(_brakingUpgradeVal);
+          setCurrentBrakingUpgrade(_brakingUpgradeVal);
           setUnlockedState(_isUnlocked);
         }
       }
@@ -269,7 +269,7 @@ namespace Assets.Source.Modules.Car {
       return braking;
     }
 
-    public void setCurrentBreakinUpgrade(float _val) {
+    public void setCurrentBrakingUpgrade(float _val) {
       var brakingUpgrade = _val * defaultSpecifications.pbu_step;
 
       braking = MIN_BRAKING + brakingUpgrade;

@@ -37,10 +37,10 @@ namespace Assets.Source.Modules.Car {
     void followCar() {
       if (pointerObjInstance == null) return;
       var _posVector = new Vector3(this.transform.position.x, this.transform.position.y + pointerHeight, this.transform.position.z);
-      var _rotVector = Quaternion.LookRotation(this.transform.forward, Vector3.up);
+      var _rotation = Quaternion.LookRotation(this.transform.forward, Vector3.up);
 
       this.pointerObjInstance.transform.position = _posVector;
-      this.pointerObjInstance.transform.rotation = _rotVector;
+      this.pointerObjInstance.transform.rotation = _rotation;
     }
   }
 }

@@ -7,11 +7,11 @@ namespace Assets.Source.Modules.Car {
 
     public void Start() {
       this.cam = GetComponent<Camera>();
-      var screenOffset = new Vector2(Screen.width, Screen.height);
-      var x_Rect = cam.pixelWidth / 2;
-      var x_Origin = (int)((screenOffset.x / 2) - x_Rect);
-      var y_Rect = cam.pixelHeight / 2;
-      var y_Origin = (int)((screenOffset.y / 2) - y_Rect);
+      var screenSize = new Vector2(Screen.width, Screen.height);
+      var halfWidth = cam.pixelWidth / 2;
+      var x_Origin = (int)((screenSize.x / 2) - halfWidth);
+      var halfHeight = cam.pixelHeight / 2;
+      var y_Origin = (int)((screenSize.y / 2) - halfHeight);
       this.cam.pixelRect = new Rect(x_Origin + offset.x, y_Origin + offset.y, cam.pixelWidth, cam.pixelHeight);
     }
   }
